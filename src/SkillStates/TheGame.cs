@@ -479,10 +479,6 @@ namespace HouseMod2.SkillStates
                 if (HUDtime < 0)
                 {
                     HUDelay = false;
-                    Shuffle();
-                    Draw(true);
-                    // initiate is cleared once the first shuffle and draw are done.
-                    initiate = false;
                     // The HUD objects are built once by the HUD.Awake hooks and kept on
                     // TheGameRunComponent. Each new instance picks them up from there instead of
                     // building its own.
@@ -533,6 +529,10 @@ namespace HouseMod2.SkillStates
                         }
                         
                     }
+                    Shuffle();
+                    Draw(true);
+                    // initiate is cleared once the first shuffle and draw are done.
+                    initiate = false;
                 }
             }
             // Missiles queued in CardMissile fire one per 0.125 s. For example, a queue of 4

@@ -4,7 +4,7 @@ using RoR2.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using static HouseMod2.SkillStates.House.TheGame;
+using static HouseMod2.SkillStates.TheGame;
 using System;
 
 namespace HouseMod2.SkillStates.House

@@ -7,8 +7,7 @@ using RoR2.UI;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using static HouseMod2.SkillStates.House.TheGame;
-using HouseMod2.Modules.Characters;
+using static HouseMod2.SkillStates.TheGame;
 
 using R2API.Networking;
 using R2API.Networking.Interfaces;

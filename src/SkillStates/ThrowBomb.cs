@@ -1,0 +1,10 @@
+namespace HouseMod2.SkillStates
+{
+    /// <summary>
+    /// The bomb's damage, shown in its token text.
+    /// </summary>
+    public class ThrowBomb
+    {
+        public static float damageCoefficient = 8f;
+    }
+}

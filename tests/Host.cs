@@ -39,15 +39,17 @@ namespace HouseMod2.Tests
         }
 
         /// <summary>A new run: a monster where asked, the HUD, the House spawned and 1.5 s stepped.</summary>
-        internal static CharacterBody StartRun(Vector3? monsterAt = null, int secondaryVariant = 0)
+        internal static CharacterBody StartRun(Vector3? monsterAt = null, int secondaryVariant = 0, string monster = "LemurianMaster")
         {
             Load();
             CharacterMaster master = Game.StartRun(Modules.Survivors.House.characterPrefab);
             GenericSkill secondary = Modules.Survivors.House.characterPrefab.GetComponent<SkillLocator>().secondary;
             master.loadout.SetSkillVariant(secondary.skillFamily, secondaryVariant);
-            if (monsterAt.HasValue) Game.SpawnMonster("LemurianMaster", monsterAt.Value);
+            if (monsterAt.HasValue) Game.SpawnMonster(monster, monsterAt.Value);
             Game.WakeHud();
             CharacterBody body = Game.SpawnPlayer();
+            // No random crits, so damage figures are exact.
+            body.baseCrit = 0f;
             Engine.Step(1.5f);
             log.Clear();
             return body;

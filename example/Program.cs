@@ -43,9 +43,12 @@ foreach (string key in args.Where(slots.ContainsKey))
         continue;
     }
     GenericSkill skill = body.skillLocator.GetSkill(slots[key]);
+    TheGame hand = body.GetComponent<TheGame>();
+    int card = key == "2" ? hand.Slot1 : key == "3" ? hand.Slot2 : hand.Slot3;
     bool pressed = Game.Press(body, slots[key]);
     Console.WriteLine();
-    Console.WriteLine("press " + key + ": " + Language.GetString(skill.skillDef.skillNameToken) + (pressed ? "" : " (not ready)"));
+    Console.WriteLine("press " + key + ": " + Language.GetString(skill.skillDef.skillNameToken)
+        + (skill.skillDef.activationState.stateType == typeof(DeckSlot) ? ", card in hand: " + CardName(card) : "") + (pressed ? "" : " (not ready)"));
     for (int i = 0; i < 1000 && body && !body.GetComponents<EntityStateMachine>().All(m => m.IsInMainState()); i++)
     {
         Engine.StepOnce();
@@ -65,7 +68,7 @@ void Print(string when)
     if (body)
     {
         TheGame game = body.GetComponent<TheGame>();
-        Console.WriteLine("hand: " + string.Join(" | ", new[] { game.Slot1, game.Slot2, game.Slot3 }.Select(c => c >= 1 && c <= 21 ? Language.GetString(TheGame.cardNameTokens[c - 1]) : "card " + c)));
+        Console.WriteLine("hand: " + string.Join(" | ", new[] { game.Slot1, game.Slot2, game.Slot3 }.Select(CardName)));
         Console.WriteLine("cylinder: chambers [" + string.Join(",", game.RouletteAmmo) + "], fires next [" + string.Join(",", game.RouletteOrder.Skip(game.currentShot).Select(i => game.RouletteAmmo[i])) + "]");
         Console.WriteLine("health: " + body.healthComponent.health.ToString("F0") + "/" + body.healthComponent.fullHealth.ToString("F0"));
     }
@@ -79,3 +82,5 @@ void Print(string when)
     Console.WriteLine("gold: " + master.money + ", monsters: " + string.Join(", ", TeamComponent.GetTeamMembers(TeamIndex.Monster).Select(t => t.body).Where(b => b)
         .Select(b => b.GetDisplayName() + " " + b.healthComponent.health.ToString("F0") + "/" + b.healthComponent.fullHealth.ToString("F0"))));
 }
+
+string CardName(int card) => card >= 1 && card <= 21 ? Language.GetString(TheGame.cardNameTokens[card - 1]) : "card " + card;

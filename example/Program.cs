@@ -49,11 +49,17 @@ foreach (string key in args.Where(slots.ContainsKey))
     Console.WriteLine();
     Console.WriteLine("press " + key + ": " + Language.GetString(skill.skillDef.skillNameToken)
         + (skill.skillDef.activationState.stateType == typeof(DeckSlot) ? ", card in hand: " + CardName(card) : "") + (pressed ? "" : " (not ready)"));
+    var states = new List<string>();
     for (int i = 0; i < 1000 && body && !body.GetComponents<EntityStateMachine>().All(m => m.IsInMainState()); i++)
     {
         Engine.StepOnce();
+        foreach (string state in body ? body.GetComponents<EntityStateMachine>().Where(m => !m.IsInMainState()).Select(m => m.state.GetType().Name) : new string[0])
+        {
+            if (!states.Contains(state)) states.Add(state);
+        }
     }
     Engine.StepOnce();
+    Console.WriteLine("states: " + string.Join(" > ", states));
     Print("after press " + key);
 }
 

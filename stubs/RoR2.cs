@@ -117,7 +117,6 @@ namespace RoR2
         public int RangeInt(int minInclusive, int maxExclusive) => minInclusive + (int)(nextUlong % (ulong)(maxExclusive - minInclusive));
         public float nextNormalizedFloat => (nextUlong >> 40) / (float)(1UL << 24);
         public T NextElementUniform<T>(List<T> list) => list[RangeInt(0, list.Count)];
-        public T NextElementUniform<T>(T[] array) => array[RangeInt(0, array.Length)];
     }
 
     public class ItemDef : ScriptableObject
@@ -185,7 +184,6 @@ namespace RoR2
         public static List<ItemIndex> tier1ItemList = new List<ItemIndex>();
         public static List<ItemIndex> tier2ItemList = new List<ItemIndex>();
         public static List<ItemIndex> tier3ItemList = new List<ItemIndex>();
-        public static int itemCount => defs.Count;
         public static ItemDef GetItemDef(ItemIndex i) => i >= 0 && (int)i < defs.Count ? defs[(int)i] : null;
         internal static void Register(ItemDef def)
         {
@@ -248,7 +246,6 @@ namespace RoR2
     {
         internal static List<GameObject> prefabs = new List<GameObject>();
         public static int FindProjectileIndex(string name) => prefabs.FindIndex(p => p.name == name);
-        public static GameObject GetProjectilePrefab(int index) => index >= 0 && index < prefabs.Count ? prefabs[index] : null;
     }
 
     public class SurvivorDef : ScriptableObject
@@ -264,7 +261,6 @@ namespace RoR2
     {
         internal static List<SurvivorDef> defs = new List<SurvivorDef>();
         public static IEnumerable<SurvivorDef> allSurvivorDefs => defs;
-        public static SurvivorDef FindSurvivorDefFromBody(GameObject body) => defs.FirstOrDefault(d => d.bodyPrefab == body);
     }
 
     public class SpawnCard : ScriptableObject
@@ -405,12 +401,10 @@ namespace RoR2
         CharacterBody body;
         public Inventory inventory => GetComponent<Inventory>();
         public NetworkInstanceId netId => GetComponent<NetworkIdentity>().netId;
-        public static ReadOnlyCollection<CharacterMaster> readOnlyInstancesList => instances.AsReadOnly();
         private void Awake() => instances.Add(this);
         private void OnDestroy() => instances.Remove(this);
 
         public CharacterBody GetBody() => body ? body : null;
-        public GameObject GetBodyObject() => body ? body.gameObject : null;
         public void GiveMoney(uint amount) => money += amount;
 
         /// <summary>Luck comes from the inventory; the body's stats are recalculated on the next step.</summary>
@@ -543,7 +537,6 @@ namespace RoR2
         public float fullHealth => body.maxHealth;
         public float fullShield => body.maxShield;
         public float fullCombinedHealth => fullHealth + fullShield;
-        public float combinedHealth => health + shield;
 
         public float Heal(float amount, ProcChainMask procChainMask, bool nonRegen = true)
         {
@@ -604,7 +597,6 @@ namespace RoR2
             dc.dots.Add(new Dot { index = dotIndex, attacker = attacker, perTick = (a ? a.damage : 0f) * damageMultiplier * 0.25f, timeLeft = duration });
             Debug.Log("[dot] " + dotIndex + " on " + victim.GetComponent<CharacterBody>().GetDisplayName());
         }
-        public bool HasDotActive(DotIndex index) => dots.Any(d => d.index == index);
         private void FixedUpdate()
         {
             tick += Time.fixedDeltaTime;
@@ -1186,7 +1178,6 @@ namespace RoR2.Skills
         internal static List<SkillFamily> skillFamilies = new List<SkillFamily>();
         public static IEnumerable<SkillDef> allSkillDefs => skillDefs;
         public static IEnumerable<SkillFamily> allSkillFamilies => skillFamilies;
-        public static SkillDef FindSkillDef(string skillName) => skillDefs.FirstOrDefault(s => s.skillName == skillName);
     }
 }
 
@@ -1196,7 +1187,6 @@ namespace RoR2.ContentManagement
     {
         readonly List<T> items = new List<T>();
         public void Add(T[] newItems) => items.AddRange(newItems);
-        public int Length => items.Count;
         public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
     }
@@ -1309,7 +1299,6 @@ namespace RoR2.Projectile
     public class ProjectileController : MonoBehaviour
     {
         public GameObject owner;
-        public float procCoefficient = 1f;
     }
 
     public class ProjectileDamage : MonoBehaviour
@@ -1398,11 +1387,6 @@ namespace EntityStates
         {
             Transform model = GetModelTransform();
             return model ? model.GetComponent<Animator>() : null;
-        }
-        protected ChildLocator GetModelChildLocator()
-        {
-            Transform model = GetModelTransform();
-            return model ? model.GetComponent<ChildLocator>() : null;
         }
         protected void PlayAnimation(string layerName, string animationStateName, string playbackRateParam, float duration)
         {

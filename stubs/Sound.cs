@@ -9,10 +9,4 @@ public static class AkSoundEngine
         Debug.Log("[sound] " + in_eventID + " on " + (in_gameObjectID ? in_gameObjectID.name : "none"));
         return in_eventID;
     }
-
-    public static uint PostEvent(string in_pszEventName, GameObject in_gameObjectID)
-    {
-        Debug.Log("[sound] " + in_pszEventName + " on " + (in_gameObjectID ? in_gameObjectID.name : "none"));
-        return 1;
-    }
 }

@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         public static float fixedDeltaTime = 0.02f;
         public static float deltaTime = 0.02f;
-        public static float time;
         public static float fixedTime;
     }
 
@@ -71,7 +70,6 @@ namespace UnityEngine
         public static float Ceil(float v) => (float)Math.Ceiling(v);
         public static float Floor(float v) => (float)Math.Floor(v);
         public static int CeilToInt(float v) => (int)Math.Ceiling(v);
-        public static int FloorToInt(float v) => (int)Math.Floor(v);
         public static float Max(float a, float b) => Math.Max(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
         public static float Min(float a, float b) => Math.Min(a, b);
@@ -108,7 +106,6 @@ namespace UnityEngine
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
-        public static Vector3 right => new Vector3(1, 0, 0);
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => Mathf.Sqrt(sqrMagnitude);
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this * (1f / m) : zero; } }
@@ -165,7 +162,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white => new Color(1, 1, 1);
         public static Color red => new Color(1, 0, 0);
-        public static Color black => new Color(0, 0, 0);
         public static implicit operator Color32(Color c) => new Color32((byte)(c.r * 255), (byte)(c.g * 255), (byte)(c.b * 255), (byte)(c.a * 255));
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F2}, {1:F2}, {2:F2}, {3:F2})", r, g, b, a);
     }
@@ -180,7 +176,6 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float d) => origin + direction * d;
     }
 
     public class Object
@@ -215,7 +210,6 @@ namespace UnityEngine
         {
             if (obj) Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.fixedTime + t));
         }
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj) => ((obj as Component)?.gameObject ?? (GameObject)obj).persistent = true;
         public static T[] FindObjectsOfType<T>() where T : Object =>
             Engine.objects.ToArray().Where(g => g).SelectMany(g => g.components).OfType<T>().Where(c => c).ToArray();
@@ -236,7 +230,6 @@ namespace UnityEngine
         internal bool prefab, persistent;
         public Transform transform { get; internal set; }
         public GameObject gameObject => this;
-        public bool activeSelf = true;
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool prefab)
@@ -268,10 +261,7 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => transform.SelfAndDescendants().SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
-        public void SetActive(bool value) => activeSelf = value;
-        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g && g.name == name);
     }
 
     public class Component : Object
@@ -282,7 +272,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
     }
 
@@ -374,20 +363,15 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material material;
-        public Material sharedMaterial { get => material; set => material = value; }
     }
 
     /// <summary>No animation is played; it keeps the parameters and the last state asked for.</summary>
     public class Animator : Behaviour
     {
         public Dictionary<string, int> integers = new Dictionary<string, int>();
-        public Dictionary<string, float> floats = new Dictionary<string, float>();
         public string currentState;
         public void SetInteger(string n, int v) => integers[n] = v;
         public int GetInteger(string n) => integers.TryGetValue(n, out int v) ? v : 0;
-        public void SetFloat(string n, float v) => floats[n] = v;
-        public float GetFloat(string n) => floats.TryGetValue(n, out float v) ? v : 0f;
-        public void SetBool(string n, bool v) => integers[n] = v ? 1 : 0;
         public void Play(string state) => currentState = state;
         public void PlayInFixedTime(string state, int layer) => currentState = state;
     }
@@ -461,8 +445,6 @@ namespace UnityEngine
         }
 
         public T LoadAsset<T>(string assetName) where T : Object => loaded.TryGetValue(assetName, out Object o) ? o as T : null;
-        public bool Contains(string assetName) => loaded.ContainsKey(assetName);
-        public string[] GetAllAssetNames() => loaded.Keys.ToArray();
     }
 
     /// <summary>
@@ -486,6 +468,8 @@ namespace UnityEngine
 
         public static void StepOnce()
         {
+            // What was destroyed since the last step is gone before this one starts.
+            FlushDestroyed();
             Time.deltaTime = Time.fixedDeltaTime;
             var live = objects.ToArray().Where(g => g).SelectMany(g => g.components.ToArray()).OfType<Behaviour>().ToArray();
             foreach (Behaviour b in live)
@@ -501,7 +485,6 @@ namespace UnityEngine
                 if (b && b.enabled && b.started) Call(b, "FixedUpdate");
             }
             Time.fixedTime += Time.fixedDeltaTime;
-            Time.time = Time.fixedTime;
             FlushDestroyed();
         }
 
@@ -512,7 +495,7 @@ namespace UnityEngine
         public static void Reset()
         {
             Clear(true);
-            Time.fixedTime = Time.time = 0f;
+            Time.fixedTime = 0f;
         }
 
         static void Clear(bool all)
@@ -601,7 +584,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs, bool asPrefab)
         {
-            var copy = new GameObject(source.name, asPrefab) { activeSelf = source.activeSelf };
+            var copy = new GameObject(source.name, asPrefab);
             if (source.transform is RectTransform) copy.AddComponent<RectTransform>();
             map[source] = copy;
             map[source.transform] = copy.transform;
@@ -643,7 +626,7 @@ namespace UnityEngine
             t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || (t.IsValueType && t.Namespace != "System")
             || (t.IsArray && Serializable(t.GetElementType()))
             || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]))
-            || t.IsDefined(typeof(SerializableAttribute), false) && !t.Namespace.StartsWith("System");
+            || t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System");
 
         static object Remap(object v, Dictionary<Object, Object> map)
         {
@@ -719,8 +702,6 @@ namespace UnityEngine.Networking
     {
         static uint next;
         public NetworkInstanceId netId { get; private set; }
-        public bool hasAuthority => true;
-        public bool isServer => NetworkServer.active;
         private void Awake() => netId = new NetworkInstanceId(++next);
     }
 
@@ -734,9 +715,6 @@ namespace UnityEngine.Networking
     {
         readonly BinaryWriter writer = new BinaryWriter(new MemoryStream());
         public void Write(int value) => writer.Write(value);
-        public void Write(uint value) => writer.Write(value);
-        public void Write(float value) => writer.Write(value);
-        public void Write(string value) => writer.Write(value);
         public void Write(NetworkInstanceId value) => writer.Write(value.Value);
         public byte[] ToArray() => ((MemoryStream)writer.BaseStream).ToArray();
     }
@@ -746,9 +724,6 @@ namespace UnityEngine.Networking
         readonly BinaryReader reader;
         public NetworkReader(byte[] buffer) { reader = new BinaryReader(new MemoryStream(buffer)); }
         public int ReadInt32() => reader.ReadInt32();
-        public uint ReadUInt32() => reader.ReadUInt32();
-        public float ReadSingle() => reader.ReadSingle();
-        public string ReadString() => reader.ReadString();
         public NetworkInstanceId ReadNetworkId() => new NetworkInstanceId(reader.ReadUInt32());
     }
 }

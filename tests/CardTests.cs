@@ -182,9 +182,9 @@ namespace HouseMod2.Tests
             Transform timer = Game.hud.mainContainer.transform.Find("TowerDetonateTimer(Clone)");
             Assert.Equal("3:59", timer.GetComponent<ChildLocator>().FindChild("Timer").GetComponent<UnityEngine.UI.Text>().text);
 
-            // Only one detonation at a time.
-            body.skillLocator.secondary.stock = 1;
-            Host.Play(body, 11);
+            // Only one detonation at a time: a second one, made as the card makes it, removes itself.
+            new GameObject().AddComponent<StageDetonate>().activator = body;
+            Engine.StepOnce();
             Assert.Single(Object.FindObjectsOfType<StageDetonate>());
 
             detonate.detonateminutes = 0;

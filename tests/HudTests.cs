@@ -58,6 +58,7 @@ namespace HouseMod2.Tests
             CharacterBody body = Host.StartRun();
             TheGameRunComponent run = TheGameRunComponent.Instance;
             Assert.Equal("", run.CardTexts[1].text);
+            body.GetComponent<TheGame>().Slot2 = 13; //Jack
             Assert.True(Game.Press(body, SkillSlot.Utility));
             Engine.Step(1.1f);
             // The utility's 8 s cooldown shows on the second card.

@@ -39,15 +39,7 @@ namespace HouseMod2.SkillStates.Stinger
 				return;
 			}
 			base.characterMotor.velocity = Vector3.zero;
-			new BlastAttack
-			{
-				attacker = base.gameObject,
-				teamIndex = base.GetTeam(),
-				position = target.corePosition,
-				radius = 2f,
-				baseDamage = damageCoefficient * this.damageStat,
-				crit = base.RollCrit()
-			}.Fire();
+			Stinger.HitTarget(base.gameObject, base.GetTeam(), target, damageCoefficient * this.damageStat, base.RollCrit());
 			this.outer.SetNextStateToMain();
 		}
 		public override InterruptPriority GetMinimumInterruptPriority()

@@ -34,15 +34,7 @@ namespace HouseMod2.SkillStates.Stinger
 					// The lunge ends on the target.
 					hasHit = true;
 					base.characterMotor.velocity = Vector3.zero;
-					new BlastAttack
-					{
-						attacker = base.gameObject,
-						teamIndex = base.GetTeam(),
-						position = target.corePosition,
-						radius = 2f,
-						baseDamage = damageCoefficient * this.damageStat,
-						crit = base.RollCrit()
-					}.Fire();
+					HitTarget(base.gameObject, base.GetTeam(), target, damageCoefficient * this.damageStat, base.RollCrit());
 				}
 				else
 				{
@@ -53,6 +45,21 @@ namespace HouseMod2.SkillStates.Stinger
 			{
 				this.outer.SetNextState(new StingerExit());
 			}
+		}
+		/// <summary>
+		/// A blow that lands on the target, shared by the lunge and its follow-ups.
+		/// </summary>
+		internal static void HitTarget(GameObject attacker, TeamIndex teamIndex, CharacterBody target, float damage, bool crit)
+		{
+			new BlastAttack
+			{
+				attacker = attacker,
+				teamIndex = teamIndex,
+				position = target.corePosition,
+				radius = 2f,
+				baseDamage = damage,
+				crit = crit
+			}.Fire();
 		}
 		public override InterruptPriority GetMinimumInterruptPriority()
 		{

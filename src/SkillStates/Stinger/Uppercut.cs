@@ -23,15 +23,7 @@ namespace HouseMod2.SkillStates.Stinger
 			{
 				return;
 			}
-			new BlastAttack
-			{
-				attacker = base.gameObject,
-				teamIndex = base.GetTeam(),
-				position = target.corePosition,
-				radius = 2f,
-				baseDamage = damageCoefficient * this.damageStat,
-				crit = base.RollCrit()
-			}.Fire();
+			Stinger.HitTarget(base.gameObject, base.GetTeam(), target, damageCoefficient * this.damageStat, base.RollCrit());
 			if (target.characterMotor)
 			{
 				target.characterMotor.velocity.y = launchForce;

@@ -466,7 +466,6 @@ namespace RoR2
         public bool HasBuff(BuffDef def) => def && HasBuff(def.buffIndex);
         public bool HasBuff(BuffIndex index) => GetBuffCount(index) > 0;
         public int GetBuffCount(BuffIndex index) => buffs.TryGetValue(index, out int n) ? n : 0;
-        public int GetBuffCount(BuffDef def) => def ? GetBuffCount(def.buffIndex) : 0;
         public void AddBuff(BuffDef def)
         {
             if (!def || def.buffIndex == BuffIndex.None) return;
@@ -1357,7 +1356,7 @@ namespace EntityStates
     public class EntityState
     {
         public EntityStateMachine outer;
-        public float fixedAge, age;
+        public float fixedAge;
         protected GameObject gameObject => outer.gameObject;
         protected Transform transform => outer.transform;
         protected CharacterBody characterBody => GetComponent<CharacterBody>();
@@ -1376,7 +1375,6 @@ namespace EntityStates
         public virtual void FixedUpdate()
         {
             fixedAge += Time.fixedDeltaTime;
-            age += Time.fixedDeltaTime;
         }
         public virtual InterruptPriority GetMinimumInterruptPriority() => InterruptPriority.Any;
 

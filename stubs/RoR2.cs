@@ -1007,6 +1007,7 @@ namespace RoR2
                 Language.strings[pair.Key] = pair.Value;
             Resources.assets["Prefabs/CharacterBodies/CommandoBody"] = Body("CommandoBody", "COMMANDO_BODY_NAME", 110f, 12f);
             Resources.assets["Prefabs/Projectiles/CommandoGrenadeProjectile"] = Prefab("CommandoGrenadeProjectile", typeof(NetworkIdentity), typeof(ProjectileController), typeof(ProjectileDamage), typeof(ProjectileSimple), typeof(ProjectileImpactExplosion));
+            Resources.assets["Prefabs/Projectiles/MissileProjectile"] = Prefab("MissileProjectile", typeof(NetworkIdentity), typeof(ProjectileController), typeof(ProjectileDamage), typeof(MissileController), typeof(ProjectileImpactExplosion));
             Resources.assets["Prefabs/Effects/ShrineUseEffect"] = Prefab("ShrineUseEffect");
             Resources.assets["Prefabs/NetworkedObjects/MeteorStorm"] = Prefab("MeteorStorm", typeof(NetworkIdentity), typeof(MeteorStormController));
             Master("LemurianMaster", Body("LemurianBody", "LEMURIAN_BODY_NAME", 80f, 11f));
@@ -1316,6 +1317,21 @@ namespace RoR2.Projectile
         {
             transform.position += transform.forward * desiredForwardSpeed * Time.fixedDeltaTime;
             if ((age += Time.fixedDeltaTime) >= lifetime) Destroy(gameObject);
+        }
+    }
+
+    /// <summary>Flies along its forward; after its delay, turns toward the nearest living body of another team than its owner's and flies at it.</summary>
+    public class MissileController : MonoBehaviour
+    {
+        public float maxVelocity = 25f, delayTimer = 0.3f;
+        float age;
+        private void FixedUpdate()
+        {
+            GameObject owner = GetComponent<ProjectileController>().owner;
+            CharacterBody target = (age += Time.fixedDeltaTime) < delayTimer ? null
+                : Hits.Targets(Hits.TeamOf(owner), owner).OrderBy(b => Vector3.Distance(b.corePosition, transform.position)).FirstOrDefault();
+            if (target) transform.forward = target.corePosition - transform.position;
+            transform.position += transform.forward * maxVelocity * Time.fixedDeltaTime;
         }
     }
 

@@ -128,7 +128,8 @@ namespace HouseMod2.Tests
         [Fact]
         public void PickUp52QueuesACardMissileForEachCardLeft()
         {
-            CharacterBody body = Host.StartRun();
+            CharacterBody body = Host.StartRun(new Vector3(0, 0, 6));
+            CharacterBody lemurian = Host.Monster();
             Host.Play(body, 6);
             TheGame game = body.GetComponent<TheGame>();
             Assert.Equal(3, game.Drawn);
@@ -137,6 +138,8 @@ namespace HouseMod2.Tests
             Engine.Step(6f);
             Assert.Equal(48, Host.Lines("[projectile] HouseCardMissile for " + (body.damage * TheGame.CardDamage).ToString("F1")).Count());
             Assert.Equal(0, game.CardMissile);
+            // The cards thrown into the air seek the Lemurian in front and kill it.
+            Assert.False(lemurian.healthComponent.alive);
         }
 
         [Fact]

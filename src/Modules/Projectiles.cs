@@ -7,7 +7,8 @@ namespace HouseMod2.Modules
     internal static class Projectiles
     {
         /// <summary>
-        /// One card of Pick-Up 52, fired by TheGame.FireCardMissile.
+        /// One card of Pick-Up 52, fired by TheGame.FireCardMissile: the game's homing missile, so each card
+        /// thrown into the air finds an enemy.
         /// </summary>
         internal static GameObject CardMissile;
         /// <summary>
@@ -17,7 +18,8 @@ namespace HouseMod2.Modules
 
         internal static void RegisterProjectiles()
         {
-            CardMissile = CloneProjectile("HouseCardMissile", 3f, 30f, 4f);
+            CardMissile = PrefabAPI.InstantiateClone(Resources.Load<GameObject>("Prefabs/Projectiles/MissileProjectile"), "HouseCardMissile", true);
+            ContentPacks.projectilePrefabs.Add(CardMissile);
             ExplosiveShot = CloneProjectile("HouseExplosiveShot", 6f, 80f, 2f);
         }
 

@@ -106,6 +106,7 @@ namespace HouseMod2
                     self.moveSpeed += 5f;
                     self.attackSpeed += 0.5f;
                     // Luck sits on the master rather than the body, so it is changed there.
+                    self.master.OnInventoryChanged();
                     self.master.luck += 5f;
                 }
                 else

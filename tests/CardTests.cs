@@ -113,6 +113,10 @@ namespace HouseMod2.Tests
             Assert.Equal(body.baseMoveSpeed + 5f, body.moveSpeed);
             Assert.Equal(body.baseAttackSpeed + 0.5f, body.attackSpeed);
             Assert.Equal(5f, body.master.luck);
+            // Stats recalculated again while the buff lasts keep the same bonus.
+            body.RecalculateStats();
+            body.RecalculateStats();
+            Assert.Equal(5f, body.master.luck);
             Assert.Equal((uint)Run.instance.GetDifficultyScaledCost(50), body.master.money);
             Assert.Equal(body.healthComponent.fullHealth * 0.6f, body.healthComponent.health, 3);
             Assert.Equal(new[] { 4, 4 }, game.RouletteOrder.Take(2).Select(i => game.RouletteAmmo[i]));
@@ -150,6 +154,15 @@ namespace HouseMod2.Tests
             Assert.Contains("[director] combat shrine: 4 x LemurianMaster", Host.log);
             Assert.Equal(4, TeamComponent.GetTeamMembers(TeamIndex.Monster).Count);
             Assert.Contains(Host.log, l => l.StartsWith("[effect] ShrineUseEffect"));
+
+            // A stage with no combat director: the card says so and spawns nothing.
+            Object.Destroy(CombatDirector.instancesList.Single());
+            Engine.StepOnce();
+            body.skillLocator.secondary.stock = 1;
+            Host.Play(body, 9);
+            Assert.Contains("[chat] bruh", Host.log);
+            Assert.Equal(4, TeamComponent.GetTeamMembers(TeamIndex.Monster).Count);
+            Host.NoExceptions();
         }
 
         [Fact]
@@ -205,7 +218,7 @@ namespace HouseMod2.Tests
             body.master.money = 100;
             Host.Play(body, 12); //Joker: 6 + 4 is Coins
             Assert.Equal(50u, body.master.money);
-            Assert.Equal(9, game.Drawn);
+            Assert.Equal(6, game.Drawn);
 
             game.Deck[game.Drawn] = 2; //Diamonds
             game.Deck[game.Drawn + 1] = 21; //another Three of a Kind, skipped
@@ -213,7 +226,7 @@ namespace HouseMod2.Tests
             body.skillLocator.secondary.stock = 1;
             Host.Play(body, 21);
             Assert.Equal(65u, body.master.money);
-            Assert.Equal(15, game.Drawn);
+            Assert.Equal(12, game.Drawn);
             Host.NoExceptions();
         }
 

@@ -67,6 +67,7 @@ namespace HouseMod2.SkillStates
             allInActivate = false;
 
             isGrounded = base.characterMotor.isGrounded;
+            previousPosition = base.transform.position;
 
             if (base.isAuthority)
             {
@@ -255,6 +256,7 @@ namespace HouseMod2.SkillStates
 
         public override void OnExit()
         {
+            if (base.cameraTargetParams) base.cameraTargetParams.fovOverride = -1f;
             base.OnExit();
         }
 
@@ -486,13 +488,13 @@ namespace HouseMod2.SkillStates
                     particle = UnityEngine.Object.Instantiate(HouseMod2.Modules.Assets.GFXcardSwords, base.characterBody.transform);
                     UnityEngine.Object.Destroy(particle, 3f);
                     // The first registered combat director drives the wave.
-                    CombatDirector combatDirector = CombatDirector.instancesList[0];
+                    CombatDirector combatDirector = CombatDirector.instancesList.FirstOrDefault();
                     if (combatDirector == null)
                     {
                         Chat.AddMessage("bruh");
                     }
                         // Spawning and shrine activation run only on the server.
-                        if (NetworkServer.active)
+                        else if (NetworkServer.active)
                         {
                             // The wave budget is 80 times the stage entry difficulty times 1.5.
                             // For example, a coefficient of 2 gives 240.
@@ -540,7 +542,7 @@ namespace HouseMod2.SkillStates
                         case 1:
                             // This empty object only carries the StageDetonate component at the
                             // user's position.
-                            GameObject detonateObject1 = UnityEngine.Object.Instantiate(new GameObject());
+                            GameObject detonateObject1 = new GameObject();
                             detonateObject1.transform.position = base.transform.position;
                             var detonate1 = detonateObject1.AddComponent<House.StageDetonate>();
                             detonate1.activator = base.characterBody;
@@ -595,7 +597,7 @@ namespace HouseMod2.SkillStates
                             }
                             break;
                         case 5:
-                            GameObject detonateObject = UnityEngine.Object.Instantiate(new GameObject());
+                            GameObject detonateObject = new GameObject();
                             detonateObject.transform.position = base.transform.position;
                             var detonate = detonateObject.AddComponent<House.StageDetonate>();
                             detonate.activator = base.characterBody;
@@ -645,10 +647,6 @@ namespace HouseMod2.SkillStates
                     }
                     break;
                 case 12: //Joker
-                    if (Drawable)
-                    {
-                        theGame.Draw(true);
-                    }
                     if (Drawable)
                     {
                         theGame.Draw(true);
@@ -768,10 +766,6 @@ namespace HouseMod2.SkillStates
                     duration = 3.3f;
                     RRoullete1t = 1.5f;
                     RRoullete2t = 2.8f;
-                    if (Drawable)
-                    {
-                        theGame.Draw(true);
-                    }
                     // Each point of luck, rounded up from its absolute value, adds a reroll.
                     // Positive luck keeps the highest roll and negative luck keeps the lowest, so
                     // good luck pushes toward 6 and bad luck toward 1.

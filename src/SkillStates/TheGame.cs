@@ -750,6 +750,7 @@ namespace HouseMod2.SkillStates
         /// </summary>
         private void OnDestroy()
         {
+            if (!TheGameHud) return;
             defualtUI.localScale = Vector2.one;
             HUDrectTransform.localScale = Vector2.zero;
             CrosshairTransform.localScale = Vector2.zero;
@@ -868,6 +869,13 @@ namespace HouseMod2.SkillStates
                 tracker.hud = hud;
                 tracker.TheGameHud = TheGameHud;
                 tracker.defualtUI = role;
+                tracker.HUDrectTransform = component;
+                tracker.equipImage = equipImage;
+                tracker.equipFrame = equipFrame;
+                tracker.equipFade = equipFade;
+                tracker.equipStack = equipStack;
+                tracker.equipCooldown = equipCooldown;
+                tracker.equipFill = equipFill;
         }
 
         /// <summary>
@@ -932,6 +940,7 @@ namespace HouseMod2.SkillStates
                 tracker.GFXBullet2 = GFXBullet2;
                 tracker.hud = hud;
                 tracker.CrosshairCardDisplays = CrosshairCardDisplays;
+                tracker.CrosshairTransform = childLocator.FindChild("Cylinder");
 
         }
     }

@@ -135,8 +135,8 @@ namespace HouseMod2.SkillStates
                             {
                                 if (teamIndex != base.teamComponent.teamIndex)
                                 {
-                                    ReadOnlyCollection<TeamComponent> teamCompile = TeamComponent.GetTeamMembers(teamIndex);
-                                    foreach (TeamComponent teamComponent in teamCompile)
+                                    ReadOnlyCollection<TeamComponent> teamMembers = TeamComponent.GetTeamMembers(teamIndex);
+                                    foreach (TeamComponent teamComponent in teamMembers)
                                     {
                                         CharacterBody characterBody = teamComponent.gameObject.GetComponent<RoR2.CharacterBody>();
                                         if (characterBody.healthComponent.body.teamComponent.teamIndex != base.teamComponent.teamIndex)
@@ -171,13 +171,13 @@ namespace HouseMod2.SkillStates
                     Vector3 calculatedVelocity = (base.transform.position - previousPosition).normalized;
                     if (base.characterMotor && base.characterDirection && calculatedVelocity != Vector3.zero)
                     {
-                        Vector3 verticalSpeed = calculatedVelocity * rollSpeed;
-                        float d = Mathf.Max(Vector3.Dot(verticalSpeed, this.forwardDirection), 0f);
-                        verticalSpeed = this.forwardDirection * d;
+                        Vector3 hopVelocity = calculatedVelocity * rollSpeed;
+                        float forwardSpeed = Mathf.Max(Vector3.Dot(hopVelocity, this.forwardDirection), 0f);
+                        hopVelocity = this.forwardDirection * forwardSpeed;
                         // A fixed upward speed of 6.5 holds the body aloft during the hop.
-                        verticalSpeed.y = 6.5f;
+                        hopVelocity.y = 6.5f;
 
-                        base.characterMotor.velocity = verticalSpeed;
+                        base.characterMotor.velocity = hopVelocity;
                     }
                     previousPosition = base.transform.position;
                 }
@@ -352,11 +352,9 @@ namespace HouseMod2.SkillStates
 
                     // Only the first three physical chambers are rerolled. Each gets a value from
                     // random.Next(2, 5).
-                    int[] array = theGame.RouletteAmmo;
-                    array[0] = random.Next(2, 5);
-                    array[1] = random.Next(2, 5);
-                    array[2] = random.Next(2, 5);
-                    theGame.RouletteAmmo = array;
+                    theGame.RouletteAmmo[0] = random.Next(2, 5);
+                    theGame.RouletteAmmo[1] = random.Next(2, 5);
+                    theGame.RouletteAmmo[2] = random.Next(2, 5);
                     theGame.UpdateBulletHUD();
                     break;
                 case 5: //Jackpot
@@ -400,11 +398,9 @@ namespace HouseMod2.SkillStates
                             particle = UnityEngine.Object.Instantiate(HouseMod2.Modules.Assets.GFXcardJackpotS, base.characterBody.transform);
                             UnityEngine.Object.Destroy(particle, 3f);
 
-                            int[] array2 = theGame.RouletteAmmo;
-                            array2[0] = random.Next(2, 5);
-                            array2[1] = random.Next(2, 5);
-                            array2[2] = random.Next(2, 5);
-                            theGame.RouletteAmmo = array2;
+                            theGame.RouletteAmmo[0] = random.Next(2, 5);
+                            theGame.RouletteAmmo[1] = random.Next(2, 5);
+                            theGame.RouletteAmmo[2] = random.Next(2, 5);
                             theGame.UpdateBulletHUD();
                             break;
                         case 5: //Lucky
@@ -418,14 +414,12 @@ namespace HouseMod2.SkillStates
                             UnityEngine.Object.Destroy(particle, 3f);
                             RoR2.TeamManager.instance.GiveTeamMoney(base.GetTeam(), (uint)RoR2.Run.instance.GetDifficultyScaledCost(50));
                             base.healthComponent.Heal(base.healthComponent.fullHealth * 0.5f, default(RoR2.ProcChainMask), true);
-                            int[] array3 = theGame.RouletteAmmo;
-                            array3[0] = random.Next(2, 5);
-                            array3[1] = random.Next(2, 5);
-                            array3[2] = random.Next(2, 5);
-                            array3[3] = random.Next(2, 5);
-                            array3[4] = random.Next(2, 5);
-                            array3[5] = random.Next(2, 5);
-                            theGame.RouletteAmmo = array3;
+                            theGame.RouletteAmmo[0] = random.Next(2, 5);
+                            theGame.RouletteAmmo[1] = random.Next(2, 5);
+                            theGame.RouletteAmmo[2] = random.Next(2, 5);
+                            theGame.RouletteAmmo[3] = random.Next(2, 5);
+                            theGame.RouletteAmmo[4] = random.Next(2, 5);
+                            theGame.RouletteAmmo[5] = random.Next(2, 5);
                             // After all six chambers are randomized, the first two in order are
                             // overwritten with 4.
                             theGame.RouletteAmmo[theGame.RouletteOrder[0]] = 4;
@@ -454,10 +448,8 @@ namespace HouseMod2.SkillStates
                     AkSoundEngine.PostEvent(290486344, base.characterBody.gameObject);
                     particle = UnityEngine.Object.Instantiate(HouseMod2.Modules.Assets.GFXcardSnakeEyes, base.characterBody.transform);
                     UnityEngine.Object.Destroy(particle, 3f);
-                    int[] array4 = theGame.RouletteAmmo;
-                    array4[0] = 6;
-                    array4[1] = 6;
-                    theGame.RouletteAmmo = array4;
+                    theGame.RouletteAmmo[0] = 6;
+                    theGame.RouletteAmmo[1] = 6;
                     theGame.UpdateBulletHUD();
                     break;
                 case 8: //Bust
@@ -549,7 +541,6 @@ namespace HouseMod2.SkillStates
                             break;
                         case 2:
                                 GameObject masterPrefab2 = RoR2.MasterCatalog.FindMasterPrefab("ElectricWormMaster");
-                                GameObject bodyPrefab2 = masterPrefab2.GetComponent<CharacterMaster>().bodyPrefab;
                                 GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(masterPrefab2, base.transform.position, Quaternion.identity);
                                 CharacterMaster master2 = gameObject2.GetComponent<CharacterMaster>();
                                 // The master is spawned on the network before its body is created
@@ -563,7 +554,6 @@ namespace HouseMod2.SkillStates
                             break;
                         case 3:
                                 GameObject masterPrefab3 = RoR2.MasterCatalog.FindMasterPrefab("BrotherHurtMaster");
-                                GameObject bodyPrefab3 = masterPrefab3.GetComponent<CharacterMaster>().bodyPrefab;
                                 GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject>(masterPrefab3, base.transform.position, Quaternion.identity);
                                 CharacterMaster master3 = gameObject3.GetComponent<CharacterMaster>();
                                 NetworkServer.Spawn(gameObject3);
@@ -579,8 +569,8 @@ namespace HouseMod2.SkillStates
                             {
                                 if (teamIndex != base.teamComponent.teamIndex)
                                 {
-                                    ReadOnlyCollection<TeamComponent> teamCompile = TeamComponent.GetTeamMembers(teamIndex);
-                                    foreach (TeamComponent teamComponent in teamCompile)
+                                    ReadOnlyCollection<TeamComponent> teamMembers = TeamComponent.GetTeamMembers(teamIndex);
+                                    foreach (TeamComponent teamComponent in teamMembers)
                                     {
                                         CharacterBody characterBody = teamComponent.gameObject.GetComponent<RoR2.CharacterBody>();
                                         // Only bodies whose team differs from the user's are
@@ -604,7 +594,6 @@ namespace HouseMod2.SkillStates
                             detonate.detonateminutes = 5;
                             
                                 GameObject masterPrefab = RoR2.MasterCatalog.FindMasterPrefab("ElectricWormMaster");
-                                GameObject bodyPrefab = masterPrefab.GetComponent<CharacterMaster>().bodyPrefab;
                                 GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(masterPrefab, base.transform.position, Quaternion.identity);
                                 CharacterMaster master = gameObject.GetComponent<CharacterMaster>();
                                 NetworkServer.Spawn(gameObject);
@@ -615,7 +604,6 @@ namespace HouseMod2.SkillStates
                             master.inventory.GiveItem(RoR2Content.Items.BoostDamage, 30);
                             
                                 GameObject masterPrefab4 = RoR2.MasterCatalog.FindMasterPrefab("BrotherHurtMaster");
-                                GameObject bodyPrefab4 = masterPrefab4.GetComponent<CharacterMaster>().bodyPrefab;
                                 GameObject gameObject4 = UnityEngine.Object.Instantiate<GameObject>(masterPrefab4, base.transform.position, Quaternion.identity);
                                 CharacterMaster master4 = gameObject4.GetComponent<CharacterMaster>();
                                 NetworkServer.Spawn(gameObject4);
@@ -629,8 +617,8 @@ namespace HouseMod2.SkillStates
                             {
                                 if (teamIndex != base.teamComponent.teamIndex)
                                 {
-                                    ReadOnlyCollection<TeamComponent> teamCompile = TeamComponent.GetTeamMembers(teamIndex);
-                                    foreach (TeamComponent teamComponent in teamCompile)
+                                    ReadOnlyCollection<TeamComponent> teamMembers = TeamComponent.GetTeamMembers(teamIndex);
+                                    foreach (TeamComponent teamComponent in teamMembers)
                                     {
                                         CharacterBody characterBody = teamComponent.gameObject.GetComponent<RoR2.CharacterBody>();
                                         if (characterBody.healthComponent.body.teamComponent.teamIndex != base.teamComponent.teamIndex)
@@ -793,7 +781,7 @@ namespace HouseMod2.SkillStates
                     {
                         // The stake is the whole balance, recorded before it is zeroed. The payout
                         // tiers are derived from it at the end of the state.
-                        allInGoldSpent = (float)base.characterBody.master.money;
+                        allInGoldSpent = base.characterBody.master.money;
                         allInRoll = random.Next(1, 101);
                         base.characterBody.master.money = 0;
                         allInActivate = true;

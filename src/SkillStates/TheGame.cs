@@ -777,12 +777,12 @@ namespace HouseMod2.SkillStates
                 TheGameHud = UnityEngine.Object.Instantiate<GameObject>(Assets.TheGameHUD);
             }
             TheGameHud.transform.SetParent(hud.mainContainer.transform);
-            RectTransform component = TheGameHud.GetComponent<RectTransform>();
-            component.anchorMin = new Vector2(1f, 0f);
-            component.anchorMax = new Vector2(1f, 0f);
-            component.sizeDelta = Vector2.zero;
-            component.localScale = new Vector2(1.7f, 1.7f) * Config.hudSize.Value;
-            component.anchoredPosition = Config.hudPosition.Value;
+            RectTransform rectTransform = TheGameHud.GetComponent<RectTransform>();
+            rectTransform.anchorMin = new Vector2(1f, 0f);
+            rectTransform.anchorMax = new Vector2(1f, 0f);
+            rectTransform.sizeDelta = Vector2.zero;
+            rectTransform.localScale = new Vector2(1.7f, 1.7f) * Config.hudSize.Value;
+            rectTransform.anchoredPosition = Config.hudPosition.Value;
             childLocator = TheGameHud.GetComponent<ChildLocator>();
             GFXslot1 = childLocator.FindChild("CardSlot1").GetComponent<Image>();
             GFXslot2 = childLocator.FindChild("CardSlot2").GetComponent<Image>();
@@ -837,9 +837,9 @@ namespace HouseMod2.SkillStates
                 childLocator.FindChild("Cylinder").localScale = new Vector3(3,3,1);
             }
             // UI hide crap
-            Transform role = hud.mainContainer.transform.Find("MainUIArea");
-            role = role.Find("SpringCanvas");
-            role = role.Find("BottomRightCluster");
+            Transform bottomRightCluster = hud.mainContainer.transform.Find("MainUIArea");
+            bottomRightCluster = bottomRightCluster.Find("SpringCanvas");
+            bottomRightCluster = bottomRightCluster.Find("BottomRightCluster");
 
             // Tooltip components are added at build time; the update code later fetches them with
             // GetComponent.
@@ -868,8 +868,8 @@ namespace HouseMod2.SkillStates
                 tracker.GFXslot3 = GFXslot3;
                 tracker.hud = hud;
                 tracker.TheGameHud = TheGameHud;
-                tracker.defualtUI = role;
-                tracker.HUDrectTransform = component;
+                tracker.defualtUI = bottomRightCluster;
+                tracker.HUDrectTransform = rectTransform;
                 tracker.equipImage = equipImage;
                 tracker.equipFrame = equipFrame;
                 tracker.equipFade = equipFade;
@@ -895,11 +895,11 @@ namespace HouseMod2.SkillStates
                 TheGameCrosshair = UnityEngine.Object.Instantiate<GameObject>(Assets.TheGameCrosshair);
             }
             TheGameCrosshair.transform.SetParent(hud.mainContainer.transform);
-            RectTransform component = TheGameCrosshair.GetComponent<RectTransform>();
-            component.anchorMin = new Vector2(.5f, .5f);
-            component.anchorMax = new Vector2(.5f, .5f);
-            component.sizeDelta = Vector2.zero;
-            component.anchoredPosition = Config.crosshairPosition.Value;
+            RectTransform rectTransform = TheGameCrosshair.GetComponent<RectTransform>();
+            rectTransform.anchorMin = new Vector2(.5f, .5f);
+            rectTransform.anchorMax = new Vector2(.5f, .5f);
+            rectTransform.sizeDelta = Vector2.zero;
+            rectTransform.anchoredPosition = Config.crosshairPosition.Value;
             // This overwrites the childLocator set by CardTableHUD, so the tracker's childLocator
             // ends up pointing at whichever hook ran last.
             childLocator = TheGameCrosshair.GetComponent<ChildLocator>();

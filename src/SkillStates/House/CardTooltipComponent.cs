@@ -26,24 +26,24 @@ namespace HouseMod2.SkillStates.House
 
 			gameObject.AddComponent<TooltipProvider>();
 
-			GameObject self = new GameObject("TimerText");
-			RectTransform rectselfy = self.AddComponent<RectTransform>();
-			HGTextMeshProUGUI selfy = self.AddComponent<HGTextMeshProUGUI>();
+			GameObject timerTextObject = new GameObject("TimerText");
+			RectTransform timerTextRect = timerTextObject.AddComponent<RectTransform>();
+			HGTextMeshProUGUI timerText = timerTextObject.AddComponent<HGTextMeshProUGUI>();
 
-			self.transform.SetParent(transform);
+			timerTextObject.transform.SetParent(transform);
 
-			selfy.enableWordWrapping = false;
-			selfy.alignment = TextAlignmentOptions.Center;
-			selfy.fontSize = 5;
-			selfy.faceColor = Color.white;
-			selfy.text = "";
+			timerText.enableWordWrapping = false;
+			timerText.alignment = TextAlignmentOptions.Center;
+			timerText.fontSize = 5;
+			timerText.faceColor = Color.white;
+			timerText.text = "";
 
-			rectselfy.localPosition = Vector3.zero;
-			rectselfy.anchorMin = new Vector2(1, 0);
-			rectselfy.anchorMax = new Vector2(1, 0);
-			rectselfy.localScale = Vector3.one;
-			rectselfy.sizeDelta = Vector3.one;
-			rectselfy.anchoredPosition = Vector3.one;
+			timerTextRect.localPosition = Vector3.zero;
+			timerTextRect.anchorMin = new Vector2(1, 0);
+			timerTextRect.anchorMax = new Vector2(1, 0);
+			timerTextRect.localScale = Vector3.one;
+			timerTextRect.sizeDelta = Vector3.one;
+			timerTextRect.anchoredPosition = Vector3.one;
 		}
 		public void UpdateCardTooltips()
 		{

@@ -44,9 +44,9 @@ namespace HouseMod2.SkillStates.House
 		private void Start()
         {
 			Chat.AddMessage("<style=cArtifact>Stage</style> <style=cDeath>Detonation</style> <style=cArtifact>imminent</style> <style=cArtifact>" + detonateminutes.ToString() + " </style> <style=cDeath>Minutes</style>");
-			TheGame components = activator.GetComponent<TheGame>();
+			TheGame theGame = activator.GetComponent<TheGame>();
 
-			HUD = Instantiate(Assets.TowerDetonateTimer, components.hud.mainContainer.transform);
+			HUD = Instantiate(Assets.TowerDetonateTimer, theGame.hud.mainContainer.transform);
 			RectTransform HUDrectTransform = HUD.GetComponent<RectTransform>();
 			HUDrectTransform.anchorMin = new Vector2(0.5f, 1);
 			HUDrectTransform.anchorMax = new Vector2(0.5f, 1);
@@ -108,10 +108,10 @@ namespace HouseMod2.SkillStates.House
 				TeamIndex[] teams = {TeamIndex.Monster,TeamIndex.Neutral,TeamIndex.Player};
 				foreach (TeamIndex team in teams)
 				{
-					ReadOnlyCollection<TeamComponent> team2 = TeamComponent.GetTeamMembers(team);
-					foreach (TeamComponent teamcom in team2)
+					ReadOnlyCollection<TeamComponent> teamMembers = TeamComponent.GetTeamMembers(team);
+					foreach (TeamComponent teamComponent in teamMembers)
 					{
-						CharacterBody body = teamcom.gameObject.GetComponent<CharacterBody>();
+						CharacterBody body = teamComponent.gameObject.GetComponent<CharacterBody>();
 						CharacterMaster master = null;
 						if (body)
 						{

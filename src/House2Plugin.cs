@@ -15,7 +15,6 @@ using EntityStates;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using h = RoR2.HealthComponent;
 
 #pragma warning disable CS0618
 

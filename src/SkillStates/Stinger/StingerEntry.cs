@@ -27,13 +27,13 @@ namespace HouseMod2.SkillStates.Stinger
 				return;
 			}
 			// Range is 10 grounded and 7 airborne. A target 8 away while airborne gets DashPunch.
-			float targetDistance = 10;
+			float attackRange = 10;
 			if (!isGrounded)
-				targetDistance = 7;
+				attackRange = 7;
 
-			float targetDistances = Vector3.Distance(transform.position, tracker.GetTrackingTarget().transform.position);
+			float targetDistance = Vector3.Distance(transform.position, tracker.GetTrackingTarget().transform.position);
 
-			if (targetDistances <= targetDistance)
+			if (targetDistance <= attackRange)
 			{
 				if (base.isGrounded)
 				{
